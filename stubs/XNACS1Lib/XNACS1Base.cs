@@ -55,7 +55,7 @@ namespace XNACS1Lib
         {
             if (name != backgroundAudioName)
             {
-                backgroundAudio?.Stop();
+                backgroundAudio?.Dispose();
                 backgroundAudio = Sound(name).CreateInstance();
                 backgroundAudio.IsLooped = true;
                 backgroundAudio.Play();
