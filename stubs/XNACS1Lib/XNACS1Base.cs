@@ -71,6 +71,7 @@ namespace XNACS1Lib
             return sound;
         }
 
+        // Loads what drawing needs, then lets the game set up its world, once.
         protected override void LoadContent()
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
