@@ -99,7 +99,7 @@ namespace XNACS1Lib
         {
             GamePad.Update(pad, keys);
             UpdateWorld();
-            foreach (XNACS1Primitive primitive in AutoDrawSet.ToArray())
+            foreach (XNACS1Primitive primitive in AutoDrawSet)
                 if (primitive.ShouldTravel)
                     primitive.Center += primitive.Velocity;
         }
