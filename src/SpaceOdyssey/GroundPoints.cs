@@ -81,20 +81,18 @@ namespace SpaceOdyssey
 
 
 
-                if (slopeM(rover, LL, test) == 0)
+                if (slopeM(rover, LL, test2) == 0)
                 {
                     b = 0.00001f * Xpos(rover, LL, test2, 2) + LL.ElementAt(test2 - 1).getY();
                     a = LL.ElementAt(test2 - 1).getX() + Xpos(rover, LL, test2, 2);
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(2).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
-                    if (distance.Y < 0)
-                        rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
 
                     if (distance.Length() < rover.getWheel(2).Radius)
                     {
                         if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
+                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                         else
                             rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                     }
@@ -107,13 +105,10 @@ namespace SpaceOdyssey
                     distance = rover.getWheel(2).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
 
-                        if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
-
                         if (distance.Length() < rover.getWheel(2).Radius)
                         {
                             if (distance.Y < 0)
-                                rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
+                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                             else
                                 rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                         }
@@ -149,13 +144,11 @@ namespace SpaceOdyssey
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(1).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
-                    if(distance.Y < 0)
-                        rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
 
                     if (distance.Length() < rover.getWheel(1).Radius)
                     {
                         if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
+                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                         else
                             rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                     }
@@ -168,13 +161,11 @@ namespace SpaceOdyssey
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(1).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
-                        if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
 
                         if (distance.Length() < rover.getWheel(1).Radius)
                         {
                             if (distance.Y < 0)
-                                rover.Center = rover.Center + (lenghtOfOverlap * -normalVector);
+                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                             else
                                 rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                         }

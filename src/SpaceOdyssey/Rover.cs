@@ -271,8 +271,8 @@ namespace SpaceOdyssey
       public bool inRockbounds(RectObstacle obs)
       {
          if (obs == null) return false;
-         bool b1 = (this.CenterX > obs.CenterX - this.Width / 2);
-         bool b2 = (this.CenterX >= obs.CenterX + this.Width / 2);
+         bool b1 = (this.CenterX > obs.CenterX - obs.Width / 2);
+         bool b2 = (this.CenterX >= obs.CenterX + obs.Width / 2);
          return (b1 && !b2);
       }
 

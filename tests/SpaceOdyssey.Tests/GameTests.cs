@@ -32,7 +32,7 @@ namespace SpaceOdyssey.Tests
         }
 
         [Fact]
-        public void ExitGameAndF1EndTheGame()
+        public void ExitGameAndF1EndTheGameFromTheMenuAndF1InALevelGoesBackToIt()
         {
             var menu = new TestGame();
             menu.Frames(30, Keys.Right);
@@ -43,6 +43,11 @@ namespace SpaceOdyssey.Tests
 
             var level = new TestGame();
             level.StartNewGame();
+            level.Frames(1, Keys.F1);
+            Assert.False(TestGame.Private<bool>(level, "_shouldExit"));
+            Assert.Equal("splash", level.State);
+            Assert.Null(level.Hero);
+            level.Frames(1);
             level.Frames(1, Keys.F1);
             Assert.True(TestGame.Private<bool>(level, "_shouldExit"));
         }
@@ -121,6 +126,17 @@ namespace SpaceOdyssey.Tests
             Assert.Contains(meteor, game.Boulders);
             Assert.Equal(Metor.MState.Ground, meteor.theMState);
             Assert.False(meteor.ShouldTravel);
+
+            // The last of three meteors lands first.
+            float x = game.Hero.CenterX + 30;
+            game.Meteors.Add(new Metor(new Vector2(x, 50), 1, 1, 1, 645));
+            game.Meteors.Add(new Metor(new Vector2(x + 20, 50), 1, 1, 1, 645));
+            Metor low = new Metor(new Vector2(x + 40, 0), 1, 1, 1, 645);
+            game.Meteors.Add(low);
+            game.Frames(1);
+            Assert.Contains(low, game.Boulders);
+            Assert.Equal(2, game.Meteors.Count);
+            game.Until(() => game.Meteors.Count == 0);
 
             game.Until(() => game.Meteors.Count > 0);
             game.Hero.Center = game.Meteors[0].Center;

@@ -63,6 +63,34 @@ namespace SpaceOdyssey.Tests
                     states.Add(state);
             }
             Assert.Equal(new[] { "MovingFlat", "CollidingSide", "CollidingTop", "CollidingSide", "MovingFlat" }, states);
+
+            // The top of a rock spans the rock's own width, not the rover's.
+            var wide = new RectObstacle(new Vector2(300, 10), new Vector2(340, 10), 6);
+            Assert.True(new Rover { CenterX = 312 }.inRockbounds(wide));
+            var narrow = new RectObstacle(new Vector2(317, 10), new Vector2(323, 10), 6);
+            Assert.False(new Rover { CenterX = 325 }.inRockbounds(narrow));
+        }
+
+        [Fact]
+        public void AWheelRestsOnTheGroundUnderItAndIsPushedOutOfIt()
+        {
+            new TestGame();
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "0 5\n25 5\n50 15\n");
+            var ground = new Points(file);
+
+            // The rear wheel high over the flat, the front wheel 2 above the slope, where the ground is at 8.
+            var rover = new Rover { Center = new Vector2(55, 20) };
+            rover.getWheel(1).Center = new Vector2(40, 20);
+            rover.getWheel(2).Center = new Vector2(60, 10);
+            Assert.Equal(2, ground.HoverPos(rover));
+            Assert.Equal(21, rover.CenterY, 3);
+
+            // The front wheel sunk 1 below the slope.
+            rover.CenterY = 20;
+            rover.getWheel(2).Center = new Vector2(60, 7);
+            Assert.Equal(2, ground.HoverPos(rover));
+            Assert.Equal(10, rover.CenterY, 3);
         }
     }
 }

@@ -307,7 +307,7 @@ namespace SpaceOdyssey
         // Overriden update function
         protected override void UpdateWorld()
         {
-            if (GamePad.ButtonBackClicked())
+            if (state == GameState.splash && GamePad.ButtonBackClicked())
                 this.Exit();
 
             if (GamePad.ButtonBackClicked()) // f1
@@ -482,7 +482,7 @@ namespace SpaceOdyssey
                         }
 
                         // remove collided meteors
-                        if (i < circList.Count)
+                        if (i < list.Count)
                         {
                             for (int j = 1; j < list.Count(); j++)
                                 if (i != j && list[i].Collided(list[j]))
