@@ -90,12 +90,7 @@ namespace SpaceOdyssey
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
 
                     if (distance.Length() < rover.getWheel(2).Radius)
-                    {
-                        if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                        else
-                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                    }
+                        rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                 }
                 else
                 {
@@ -106,12 +101,7 @@ namespace SpaceOdyssey
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
 
                         if (distance.Length() < rover.getWheel(2).Radius)
-                        {
-                            if (distance.Y < 0)
-                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                            else
-                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                        }
+                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                     
                 }
                 retVal = 2;
@@ -146,12 +136,7 @@ namespace SpaceOdyssey
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
 
                     if (distance.Length() < rover.getWheel(1).Radius)
-                    {
-                        if (distance.Y < 0)
-                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                        else
-                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                    }
+                        rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                 }
 
                 else
@@ -163,12 +148,7 @@ namespace SpaceOdyssey
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
 
                         if (distance.Length() < rover.getWheel(1).Radius)
-                        {
-                            if (distance.Y < 0)
-                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                            else
-                                rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
-                        }
+                            rover.Center = rover.Center + (lenghtOfOverlap * normalVector);
                 }
                 if (retVal == 2)
                     retVal = 3;

@@ -10,6 +10,14 @@ namespace SpaceOdyssey.Tests
     // The rules that the jobs rest on.
     public class RuleTests
     {
+        // A level's ground read from the given points, as the game reads its level files.
+        static Points Ground(string points)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, points);
+            return new Points(file);
+        }
+
         [Theory]
         [InlineData(0, 25, 33, 42, 38)]
         [InlineData(2, 42, 38, 55, 23)]
@@ -27,9 +35,7 @@ namespace SpaceOdyssey.Tests
         public void AMeteorLandsOnlyWhenItReachesTheGround()
         {
             new TestGame();
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "0 4\n10 4\n20 9\n");
-            var ground = new Points(file);
+            var ground = Ground("0 4\n10 4\n20 9\n");
 
             var high = new XNACS1Circle(new Vector2(30, 20), 1);
             Assert.False(ground.HoverPos2(high, ground.AllGroundPoints));
@@ -75,9 +81,7 @@ namespace SpaceOdyssey.Tests
         public void AWheelRestsOnTheGroundUnderItAndIsPushedOutOfIt()
         {
             new TestGame();
-            string file = Path.GetTempFileName();
-            File.WriteAllText(file, "0 5\n25 5\n50 15\n");
-            var ground = new Points(file);
+            var ground = Ground("0 5\n25 5\n50 15\n");
 
             // The rear wheel high over the flat, the front wheel 2 above the slope, where the ground is at 8.
             var rover = new Rover { Center = new Vector2(55, 20) };
