@@ -176,8 +176,7 @@ namespace SpaceOdyssey
             {
                 if(((LL.ElementAt(test).getY() - LL.ElementAt(test - 1).getY()) / (LL.ElementAt(test).getX() - LL.ElementAt(test - 1).getX())) == 0)
                 {
-                    float slope = (LL.ElementAt(test ).getY() - LL.ElementAt(test - 1).getY()) / (LL.ElementAt(test).getX() - LL.ElementAt(test - 1).getX());
-                    slope = .01f;
+                    float slope = .01f;
                     cir.CenterY = slope * (cir.CenterX - LL.ElementAt(test - 1).getX()) + LL.ElementAt(test - 1).getY() + cir.Radius+.5f;
                     return true;
                 }
@@ -251,8 +250,6 @@ namespace SpaceOdyssey
             if (cirVis)
             {
                 Circ = new XNACS1Circle(new Vector2(x, y), 1f);
-                Color col = new Color();
-                col.A = 1;
                 Circ.CenterColor = Color.Red;
                 Circ.OutsideColor = Color.Black;
             }

@@ -51,13 +51,13 @@ namespace SpaceOdyssey
             Vector3 crossResult = Vector3.Cross(vA, vB);
             if (crossResult.Z > 0)
             {
-                RotateAngle += 57.29578f*(float)Math.Acos(MathHelper.Clamp(Vector2.Dot(previous, holder), -1f, 1f));
+                RotateAngle += MathHelper.ToDegrees((float)Math.Acos(MathHelper.Clamp(Vector2.Dot(previous, holder), -1f, 1f)));
             }
             else if(crossResult.Z<0)
             {
-                RotateAngle -= 57.29578f*(float)Math.Acos(MathHelper.Clamp(Vector2.Dot(previous, holder), -1f, 1f));
+                RotateAngle -= MathHelper.ToDegrees((float)Math.Acos(MathHelper.Clamp(Vector2.Dot(previous, holder), -1f, 1f)));
             }
-            Velocity = (holder * (magnitude/(float)100));
+            Velocity = (holder * (magnitude/100));
             previous = Velocity;
         }
 

@@ -49,7 +49,7 @@ namespace SpaceOdyssey
       processState(hitGround);
       if (hitGround == 0)
       {
-         curGravityVelocity.Y = -.55f;
+         curGravityVelocity.Y = SpaceOdyssey.GRAVITY;
       }
       else
       {
@@ -205,7 +205,7 @@ namespace SpaceOdyssey
       //If rover has not yet collided, all this method does is update position by gravity
       private void moveFlat(int hitGround)
       {
-         if (!(hitGround == 3 && !(hitGround == 1 ^ hitGround == 2))) CenterY += -.55f;
+         if (!(hitGround == 3 && !(hitGround == 1 ^ hitGround == 2))) CenterY += SpaceOdyssey.GRAVITY;
       }
 
       //If rover colliding with side, process state by moving according to rock and gravity
@@ -400,7 +400,6 @@ namespace SpaceOdyssey
             dp *= 0.5f;
             this.Center -= 2 * dp * n;
          }
-         Vector2 tangent = new Vector2(n.Y, -n.X);
       }
 
       // Method that tilts the rover against a circle obstacle
