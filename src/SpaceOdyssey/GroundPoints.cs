@@ -20,9 +20,9 @@ namespace SpaceOdyssey
             AllGroundPoints = new LinkedList<GroundPoint>();
             for (int i = 1; !FileReader.EndOfStream; ++i)
             {
-                string temp = FileReader.ReadLine();
-                string[] lines = temp.Split(' ');
-                GroundPoint ThePoint = new GroundPoint(float.Parse(lines[0]) * 2, float.Parse(lines[1]) +1, false);
+                string line = FileReader.ReadLine();
+                string[] values = line.Split(' ');
+                GroundPoint ThePoint = new GroundPoint(float.Parse(values[0]) * 2, float.Parse(values[1]) +1, false);
                 AllGroundPoints.AddLast(ThePoint);
             }
         }
@@ -37,37 +37,37 @@ namespace SpaceOdyssey
         {
             float b;
             float a;
-            int test = 0;
-            int test2 = 0;
+            int segment1 = 0;
+            int segment2 = 0;
             int retVal = 0;
             for(int i = 1; i < LL.Count; ++i)
             {
-                if (LL.ElementAt(i).getX() > rover.getWheel(1).CenterX && test == 0)
-                    test = i;
+                if (LL.ElementAt(i).getX() > rover.getWheel(1).CenterX && segment1 == 0)
+                    segment1 = i;
 
                 if (LL.ElementAt(i).getX() > rover.getWheel(2).CenterX)
                 {
-                    test2 = i;
+                    segment2 = i;
                     break;
                 }
             }
-            if(test<=0)
-                test++;
-            if(test2<=0)
-                test2++;
+            if(segment1<=0)
+                segment1++;
+            if(segment2<=0)
+                segment2++;
 
-            float temp = rover.getWheel(2).CenterY - rover.getWheel(2).Radius;
+            float wheelBottom = rover.getWheel(2).CenterY - rover.getWheel(2).Radius;
 
-            float temp2 = slopeM(rover, LL, test2) * Xpos(rover, LL,test2, 2) + LL.ElementAt(test2 - 1).getY();
-            if (temp - temp * 0.04f < temp2)
+            float groundY = slopeM(rover, LL, segment2) * Xpos(rover, LL,segment2, 2) + LL.ElementAt(segment2 - 1).getY();
+            if (wheelBottom - wheelBottom * 0.04f < groundY)
             {
                 var normalVector = new Vector2(0f, 1.0f);
                 normalVector.Normalize();
 
 
                 //position components 
-                b= slopeM(rover, LL, test2) * Xpos(rover, LL, test2, 2) + LL.ElementAt(test2 - 1).getY();
-                a = LL.ElementAt(test2 - 1).getX() + Xpos(rover, LL, test2, 2);
+                b= slopeM(rover, LL, segment2) * Xpos(rover, LL, segment2, 2) + LL.ElementAt(segment2 - 1).getY();
+                a = LL.ElementAt(segment2 - 1).getX() + Xpos(rover, LL, segment2, 2);
                 Vector2 pointPos = new Vector2(a, b);
                 
                 if ( rover.getWheel(2).Center.Y < pointPos.Y)
@@ -81,10 +81,10 @@ namespace SpaceOdyssey
 
 
 
-                if (slopeM(rover, LL, test2) == 0)
+                if (slopeM(rover, LL, segment2) == 0)
                 {
-                    b = 0.00001f * Xpos(rover, LL, test2, 2) + LL.ElementAt(test2 - 1).getY();
-                    a = LL.ElementAt(test2 - 1).getX() + Xpos(rover, LL, test2, 2);
+                    b = 0.00001f * Xpos(rover, LL, segment2, 2) + LL.ElementAt(segment2 - 1).getY();
+                    a = LL.ElementAt(segment2 - 1).getX() + Xpos(rover, LL, segment2, 2);
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(2).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
@@ -94,8 +94,8 @@ namespace SpaceOdyssey
                 }
                 else
                 {
-                    b = slopeM(rover, LL, test2) * Xpos(rover, LL, test2, 2) + LL.ElementAt(test2 - 1).getY();
-                    a = LL.ElementAt(test2 - 1).getX() + Xpos(rover, LL, test2, 2);
+                    b = slopeM(rover, LL, segment2) * Xpos(rover, LL, segment2, 2) + LL.ElementAt(segment2 - 1).getY();
+                    a = LL.ElementAt(segment2 - 1).getX() + Xpos(rover, LL, segment2, 2);
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(2).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(2).Radius - distance.Length();
@@ -106,18 +106,18 @@ namespace SpaceOdyssey
                 }
                 retVal = 2;
             }
-            temp = rover.getWheel(1).CenterY - rover.getWheel(1).Radius;
-            temp2 = slopeM(rover, LL, test)*Xpos(rover, LL, test, 1) + LL.ElementAt(test - 1).getY();
+            wheelBottom = rover.getWheel(1).CenterY - rover.getWheel(1).Radius;
+            groundY = slopeM(rover, LL, segment1)*Xpos(rover, LL, segment1, 1) + LL.ElementAt(segment1 - 1).getY();
 
-            if (temp - temp * 0.04f < temp2)
+            if (wheelBottom - wheelBottom * 0.04f < groundY)
             {
                 var normalVector = new Vector2(0f, 1.0f);
                 normalVector.Normalize();
 
 
                 //position components 
-                b =  slopeM(rover, LL, test) * Xpos(rover, LL, test, 1) + LL.ElementAt(test - 1).getY();
-                a = LL.ElementAt(test - 1).getX() + Xpos(rover, LL, test, 1);
+                b =  slopeM(rover, LL, segment1) * Xpos(rover, LL, segment1, 1) + LL.ElementAt(segment1 - 1).getY();
+                a = LL.ElementAt(segment1 - 1).getX() + Xpos(rover, LL, segment1, 1);
                 Vector2 pointPos = new Vector2(a, b);
 
                 if (rover.getWheel(1).Center.Y < pointPos.Y)
@@ -127,10 +127,10 @@ namespace SpaceOdyssey
                 //distance between point and wheel
                 var distance = rover.getWheel(1).Center - pointPos;
                
-                if (slopeM(rover, LL, test) == 0)
+                if (slopeM(rover, LL, segment1) == 0)
                 {
-                    b = 0.00001f * Xpos(rover, LL, test, 1) + LL.ElementAt(test - 1).getY();
-                    a = LL.ElementAt(test - 1).getX() + Xpos(rover, LL, test, 1);
+                    b = 0.00001f * Xpos(rover, LL, segment1, 1) + LL.ElementAt(segment1 - 1).getY();
+                    a = LL.ElementAt(segment1 - 1).getX() + Xpos(rover, LL, segment1, 1);
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(1).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
@@ -141,8 +141,8 @@ namespace SpaceOdyssey
 
                 else
                 {
-                    b = slopeM(rover, LL, test) * Xpos(rover, LL, test, 1) + LL.ElementAt(test - 1).getY();
-                    a = LL.ElementAt(test - 1).getX() + Xpos(rover, LL, test, 1);
+                    b = slopeM(rover, LL, segment1) * Xpos(rover, LL, segment1, 1) + LL.ElementAt(segment1 - 1).getY();
+                    a = LL.ElementAt(segment1 - 1).getX() + Xpos(rover, LL, segment1, 1);
                     pointPos = new Vector2(a, b);
                     distance = rover.getWheel(1).Center - pointPos;
                     var lenghtOfOverlap = rover.getWheel(1).Radius - distance.Length();
@@ -161,28 +161,28 @@ namespace SpaceOdyssey
         {
             float a= cir.Center.X;
             float b = cir.Center.Y;
-            int test = 0;
+            int segment = 0;
             for(int i=0; i < LL.Count; ++i)
             {
                 if (LL.ElementAt(i).getX() > a)
                 {
-                    test = i;
+                    segment = i;
                     break;
                 }
             }
-            if (test <= 0)
-                test++;
-            if(b<(LL.ElementAt(test).getY()- LL.ElementAt(test-1).getY())/ (LL.ElementAt(test).getX() - LL.ElementAt(test-1).getX())*(cir.CenterX-LL.ElementAt(test-1).getX())+ LL.ElementAt(test - 1).getY()+.5f)
+            if (segment <= 0)
+                segment++;
+            if(b<(LL.ElementAt(segment).getY()- LL.ElementAt(segment-1).getY())/ (LL.ElementAt(segment).getX() - LL.ElementAt(segment-1).getX())*(cir.CenterX-LL.ElementAt(segment-1).getX())+ LL.ElementAt(segment - 1).getY()+.5f)
             {
-                if(((LL.ElementAt(test).getY() - LL.ElementAt(test - 1).getY()) / (LL.ElementAt(test).getX() - LL.ElementAt(test - 1).getX())) == 0)
+                if(((LL.ElementAt(segment).getY() - LL.ElementAt(segment - 1).getY()) / (LL.ElementAt(segment).getX() - LL.ElementAt(segment - 1).getX())) == 0)
                 {
                     float slope = .01f;
-                    cir.CenterY = slope * (cir.CenterX - LL.ElementAt(test - 1).getX()) + LL.ElementAt(test - 1).getY() + cir.Radius+.5f;
+                    cir.CenterY = slope * (cir.CenterX - LL.ElementAt(segment - 1).getX()) + LL.ElementAt(segment - 1).getY() + cir.Radius+.5f;
                     return true;
                 }
                 else
                 {
-                    cir.CenterY = ((LL.ElementAt(test).getY() - LL.ElementAt(test - 1).getY()) / (LL.ElementAt(test).getX() - LL.ElementAt(test - 1).getX())) * (cir.CenterX - LL.ElementAt(test - 1).getX()) + LL.ElementAt(test - 1).getY() + .5f;
+                    cir.CenterY = ((LL.ElementAt(segment).getY() - LL.ElementAt(segment - 1).getY()) / (LL.ElementAt(segment).getX() - LL.ElementAt(segment - 1).getX())) * (cir.CenterX - LL.ElementAt(segment - 1).getX()) + LL.ElementAt(segment - 1).getY() + .5f;
                     return true;
                 }
             }
@@ -217,22 +217,22 @@ namespace SpaceOdyssey
         public float HeroSlopeM(Rover rover)
         {
 
-            int test = 0;
+            int segment = 0;
             if (rover != null)
             {
                 for (int i = 1; i < AllGroundPoints.Count - 1; ++i)
                 {
                     if (AllGroundPoints.ElementAt(i).getX() > rover.getWheel(1).CenterX)
                     {
-                        test = i;
+                        segment = i;
                         break;
                     }
 
                 }
-                if (test <= 1)
-                    test++;
+                if (segment <= 1)
+                    segment++;
 
-                return (AllGroundPoints.ElementAt(test).getY() - AllGroundPoints.ElementAt(test - 1).getY()) / (AllGroundPoints.ElementAt(test).getX() - AllGroundPoints.ElementAt(test - 1).getX());
+                return (AllGroundPoints.ElementAt(segment).getY() - AllGroundPoints.ElementAt(segment - 1).getY()) / (AllGroundPoints.ElementAt(segment).getX() - AllGroundPoints.ElementAt(segment - 1).getX());
             }
             return 0f;
         }

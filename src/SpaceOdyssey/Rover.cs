@@ -262,9 +262,9 @@ namespace SpaceOdyssey
       // Returns true if the rover is in the range where it can collide with the side of a rectangle obstacle
       public bool validSideState(RectObstacle obs)
       {
-         float heightSum = Math.Abs(this.Center.X - obs.CenterX);
-         float heightRockr = (this.Width / 2) + (obs.Width / 2);
-         return heightSum < heightRockr;
+         float centerDistanceX = Math.Abs(this.Center.X - obs.CenterX);
+         float halfWidthSum = (this.Width / 2) + (obs.Width / 2);
+         return centerDistanceX < halfWidthSum;
       }
 
       // Returns true is the rover is between the side bounds of a rectangle obstacle
