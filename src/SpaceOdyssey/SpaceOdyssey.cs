@@ -40,7 +40,7 @@ namespace SpaceOdyssey
 
         // Level Objects
         private Rover hero = null;
-        private Points level1 = null;
+        private Points ground = null;
         private RectObstacle ob1 = null;
         private RectObstacle fuelTank = null;
 
@@ -60,7 +60,7 @@ namespace SpaceOdyssey
         TransitionScreen trans = null;
         int Level = 0;
         Metor metor;
-        List<Metor> list = null;
+        List<Metor> meteorList = null;
         int counter;
         bool startLevel = false;
         bool outOfFuel = false;
@@ -106,7 +106,7 @@ namespace SpaceOdyssey
             //initialize a hero Object for LEVEL 1 no matter what level you go to
             hero = new Rover();
             hero.CenterY = 15;
-            level1 = new Points("points" + level.ToString() + ".txt");
+            ground = new Points("points" + level.ToString() + ".txt");
 
 
             outOfFuel = false;
@@ -183,7 +183,7 @@ namespace SpaceOdyssey
                     hitGround = 0;
                     mWorldWidth = 100;
 
-                    list = new List<Metor>();
+                    meteorList = new List<Metor>();
 
                     break;
 
@@ -245,7 +245,7 @@ namespace SpaceOdyssey
                     rectList.Add(ob1);
 
 
-                    list = new List<Metor>();
+                    meteorList = new List<Metor>();
 
                     // add fuel tank
                     points1 = new Vector2(870, 18);
@@ -284,7 +284,7 @@ namespace SpaceOdyssey
                     rectList = new List<RectObstacle>();
                     circList = new List<CircObstacle>();
 
-                    list = new List<Metor>();
+                    meteorList = new List<Metor>();
 
                     // add fuel tank
                     points1 = new Vector2(845, 13);
@@ -443,52 +443,52 @@ namespace SpaceOdyssey
                     {
                         metor = new Metor(new Vector2(RandomFloat(hero.CenterX - 20, hero.CenterX + 20), World.WorldMax.Y), RandomFloat(1, 3), 1, Level, fuelTank.CenterX);
                         metor.Speed += 0.5f;
-                        list.Add(metor);
+                        meteorList.Add(metor);
                         counter = 40;
                     } else
                     {
                         counter = 120;
                         metor = new Metor(new Vector2(hero.CenterX + 35, World.WorldMax.Y), RandomFloat(1, 3), 1, Level, fuelTank.CenterX);
-                        list.Add(metor);
+                        meteorList.Add(metor);
                     }
                 }
 
                 // AABB Collision for meteors
-                for (int i = 0; i < list.Count(); i++)
-                    if (hero.Collided(list[i]) && !hero.Collided(fuelTank))
+                for (int i = 0; i < meteorList.Count(); i++)
+                    if (hero.Collided(meteorList[i]) && !hero.Collided(fuelTank))
                     {
-                        list[i].ShouldTravel = false;
-                        list[i].Speed = 0;
+                        meteorList[i].ShouldTravel = false;
+                        meteorList[i].Speed = 0;
                         state = GameState.Crashed;
                     }
 
 
                 // the i loop is necessary as metors will collide by the 3rd iteration
-                for (int i = 0; i < list.Count(); i++)
+                for (int i = 0; i < meteorList.Count(); i++)
                 {
-                    if (list.Count() > 0)
+                    if (meteorList.Count() > 0)
                     {
-                        bool hitDaGround = level1.HoverPos2(list[i], level1.AllGroundPoints);
+                        bool hitDaGround = ground.HoverPos2(meteorList[i], ground.AllGroundPoints);
                         if (hitDaGround)
                         {
                             PlayACue("hithard");
-                            list[i].Speed = 0;
-                            list[i].ShouldTravel = false;
-                            list[i].CenterY -= 1.5f;
-                            list[i].theMState = Metor.MState.Ground;
-                            circList.Add(list[i]);
-                            list[i] = null;
-                            list.RemoveAt(i);
+                            meteorList[i].Speed = 0;
+                            meteorList[i].ShouldTravel = false;
+                            meteorList[i].CenterY -= 1.5f;
+                            meteorList[i].theMState = Metor.MState.Ground;
+                            circList.Add(meteorList[i]);
+                            meteorList[i] = null;
+                            meteorList.RemoveAt(i);
                         }
 
                         // remove collided meteors
-                        if (i < list.Count)
+                        if (i < meteorList.Count)
                         {
-                            for (int j = 1; j < list.Count(); j++)
-                                if (i != j && list[i].Collided(list[j]))
+                            for (int j = 1; j < meteorList.Count(); j++)
+                                if (i != j && meteorList[i].Collided(meteorList[j]))
                                 {
-                                    list[j].RemoveFromAutoDrawSet();
-                                    list.RemoveAt(j);
+                                    meteorList[j].RemoveFromAutoDrawSet();
+                                    meteorList.RemoveAt(j);
                                 }
                         }
                     }
@@ -514,10 +514,10 @@ namespace SpaceOdyssey
                     
                         // hide the ground point dots
 
-                        for (int i = 0; i < level1.AllGroundPoints.Count(); i++)
+                        for (int i = 0; i < ground.AllGroundPoints.Count(); i++)
                         {
-                            if (level1.AllGroundPoints.ElementAt(i).Circ != null)
-                                level1.AllGroundPoints.ElementAt(i).Circ.Visible = false;
+                            if (ground.AllGroundPoints.ElementAt(i).Circ != null)
+                                ground.AllGroundPoints.ElementAt(i).Circ.Visible = false;
                         }
                       
                         startLevel = false;
@@ -618,7 +618,7 @@ namespace SpaceOdyssey
                 // this is for scrolling the world visually
                 if (state == GameState.Playing && !outOfFuel)
                 {
-                    hitGround = level1.HoverPos(hero);
+                    hitGround = ground.HoverPos(hero);
                     ScrollWorld(hero.Center);
                 }
 
@@ -628,9 +628,9 @@ namespace SpaceOdyssey
 
                 if (outOfFuel == false)
                 {
-                    outOfFuel = hero.Update(rectList, circList, list, hitGround, cur_fuel);
+                    outOfFuel = hero.Update(rectList, circList, meteorList, hitGround, cur_fuel);
                     // Fixes backwards slide on slope.
-                    if (level1.HeroSlopeM(hero) < -1.5f)
+                    if (ground.HeroSlopeM(hero) < -1.5f)
                     {
                         // When going downhill, the slope fix no longer pushes the rover uphill
                         if (hero.getFakeVelocity() < 0)
@@ -717,28 +717,28 @@ namespace SpaceOdyssey
                 circList.Clear();
             }
 
-            if (list != null)
+            if (meteorList != null)
             {
-                for (int i = 0; i < list.Count; i++)
+                for (int i = 0; i < meteorList.Count; i++)
                 {
-                    list[i].RemoveFromAutoDrawSet();
-                    list[i] = null;
+                    meteorList[i].RemoveFromAutoDrawSet();
+                    meteorList[i] = null;
                 }
-                list.Clear();
+                meteorList.Clear();
             }
 
-            if (level1 != null)
+            if (ground != null)
             {
-                for (int i = 0; i < level1.AllGroundPoints.Count; i++)
+                for (int i = 0; i < ground.AllGroundPoints.Count; i++)
                 {
-                    if (level1.AllGroundPoints.ElementAt(i).Circ != null)
+                    if (ground.AllGroundPoints.ElementAt(i).Circ != null)
                     {
-                        level1.AllGroundPoints.ElementAt(i).Circ.RemoveFromAutoDrawSet();
-                        level1.AllGroundPoints.ElementAt(i).Circ = null;
+                        ground.AllGroundPoints.ElementAt(i).Circ.RemoveFromAutoDrawSet();
+                        ground.AllGroundPoints.ElementAt(i).Circ = null;
                     }
 
                 }
-                level1 = null;
+                ground = null;
             }
 
             if (hero != null)

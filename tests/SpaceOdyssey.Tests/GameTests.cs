@@ -25,7 +25,7 @@ namespace SpaceOdyssey.Tests
             Assert.Equal("Playing", game.State);
             Assert.Equal(1, game.Level);
             Assert.NotNull(game.Hero);
-            Assert.Equal(File.ReadAllLines("points1.txt").Length, game.Get<Points>("level1").AllGroundPoints.Count);
+            Assert.Equal(File.ReadAllLines("points1.txt").Length, game.Get<Points>("ground").AllGroundPoints.Count);
             Assert.Equal(4, game.Rocks.Count);
             Assert.Single(game.Boulders);
             Assert.Equal(20, game.cur_fuel.Width, 1);
@@ -202,7 +202,7 @@ namespace SpaceOdyssey.Tests
 
             game.Until(() => game.State == "Playing");
             Assert.Equal(2, game.Level);
-            Assert.Equal(File.ReadAllLines("points2.txt").Length, game.Get<Points>("level1").AllGroundPoints.Count);
+            Assert.Equal(File.ReadAllLines("points2.txt").Length, game.Get<Points>("ground").AllGroundPoints.Count);
             Assert.Equal(5, game.Rocks.Count);
             Assert.Equal(2, game.Boulders.Count);
 

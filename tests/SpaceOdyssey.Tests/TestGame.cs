@@ -48,7 +48,7 @@ namespace SpaceOdyssey.Tests
         public Rover Hero { get { return Get<Rover>("hero"); } }
         public List<RectObstacle> Rocks { get { return Get<List<RectObstacle>>("rectList"); } }
         public List<CircObstacle> Boulders { get { return Get<List<CircObstacle>>("circList"); } }
-        public List<Metor> Meteors { get { return Get<List<Metor>>("list"); } }
+        public List<Metor> Meteors { get { return Get<List<Metor>>("meteorList"); } }
 
         // Steps until the condition holds, for a thousand frames at the most.
         public void Until(Func<bool> done, params Keys[] keys)
